@@ -217,7 +217,9 @@ public static class Program
 
 	public static void Main (string[] args)
 	{
-		Scene.Build (args.Length > 0 ? args [0] : Directory.GetCurrentDirectory ());
+		// Unity's persistent data folder is always there.
+		string folder = Directory.CreateDirectory (args.Length > 0 ? args [0] : Directory.GetCurrentDirectory ()).FullName;
+		Scene.Build (folder);
 		string line;
 		while (!Loop.isQuit && (line = Console.ReadLine ()) != null)
 			Run (line);
