@@ -409,8 +409,8 @@ public class CGame : MonoBehaviour
 		for (int i = 0; i < MAX_LEVELS; i++) {
 			// Star bytes start at offset 4; values outside 1..3 (0 or the 0xff "unplayed" marker)
 			// are skipped.
-			if (pLevelData [i + 3] > 0 && pLevelData [i + 3] <= 3) {
-				hscore += pLevelData [i + 3];
+			if (pLevelData [i + 4] > 0 && pLevelData [i + 4] <= 3) {
+				hscore += pLevelData [i + 4];
 			}
 		}
 		

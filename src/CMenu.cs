@@ -372,6 +372,8 @@ public class CMenu : MonoBehaviour {
 				SfxPlay();
 				
 				Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.puzzle2");
+
+				break;
 			}
 			if(pMenuItemCollider[BUTTON_ICO2] == Physics2D.OverlapPoint(touchPos))
 			{
@@ -379,6 +381,8 @@ public class CMenu : MonoBehaviour {
 				SfxPlay();
 
 				Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.puzzle3");
+
+				break;
 
 			}
 			
