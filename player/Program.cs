@@ -103,7 +103,6 @@ public static class Scene
 			Button ("ico2", menu, 4.5f, 0.5f, 1.6f, 1.6f)
 		};
 		cMenu.pMenuItemCollider = Colliders (cMenu.pMenuItem);
-		cMenu.mg = cMenu.pMenuItem [2];
 		cMenu.pMask = Make ("mask", menu, 0, -5.5f, Blank ("mask", 12.8f, 6.4f));
 
 		GameObject icon = Make ("level_icon", prefabs, 0, 0, Blank ("icon0", 3.6f, 2.6f));
@@ -170,7 +169,6 @@ public static class Scene
 		GameObject hint = Make ("hint", prefabs, 0, 0);
 		CHints cHints = hint.AddComponent<CHints> ();
 		hint.AddComponent<SpriteRenderer> ();
-		cHints.cam = cam;
 		cHints.pSprites = Pieces ("", 0.88f);
 
 		GameObject square = Make ("square", prefabs, 0, 0);
