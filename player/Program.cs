@@ -264,6 +264,8 @@ public static class Program
 					Console.WriteLine (string.Format (CultureInfo.InvariantCulture, "{0} {1} {2:F2} {3:F2}", r.gameObject.name, r.sprite.name, p.x, p.y));
 			}
 			break;
+		case null:
+			break;
 		default:
 			Console.WriteLine ("unknown command: " + line);
 			break;
