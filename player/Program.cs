@@ -255,12 +255,10 @@ public static class Program
 			Loop.Frame (STEP);
 			break;
 		case "show":
-			Vector3 c = Scene.cam.transform.position;
-			float h = Scene.cam.orthographicSize;
-			float w = h * Screen.width / Screen.height;
 			foreach (SpriteRenderer r in UnityEngine.Object.FindObjectsOfType<SpriteRenderer> ()) {
 				Vector3 p = r.transform.position;
-				if (r.sprite != null && Math.Abs (p.x - c.x) <= w && Math.Abs (p.y - c.y) <= h)
+				Vector3 onScreen = Scene.cam.WorldToScreenPoint (p);
+				if (r.sprite != null && onScreen.x >= 0 && onScreen.x <= Screen.width && onScreen.y >= 0 && onScreen.y <= Screen.height)
 					Console.WriteLine (string.Format (CultureInfo.InvariantCulture, "{0} {1} {2:F2} {3:F2}", r.gameObject.name, r.sprite.name, p.x, p.y));
 			}
 			break;
