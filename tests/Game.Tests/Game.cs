@@ -16,11 +16,16 @@ public class Game : IDisposable
 	public readonly string folder = Directory.CreateTempSubdirectory ().FullName;
 	public readonly StringWriter output = new StringWriter ();
 
-	public Game (bool started = true)
+	/// <summary>Starts the game; with a saved level, over a save that holds it (sound on).</summary>
+	public Game (int savedLevel = 0)
 	{
 		Console.SetOut (output);
-		if (started)
-			Start ();
+		if (savedLevel > 0) {
+			// Settings too: without them the game starts over at level 1.
+			File.WriteAllBytes (folder + "/amt1s.dat", new byte[] { 1, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
+			File.WriteAllBytes (folder + "/amtd1l.dat", new byte[] { (byte)savedLevel, 0, 0, 0 });
+		}
+		Start ();
 	}
 
 	/// <summary>Builds the scene again over the same save folder and waits until the menu is in.</summary>

@@ -9,10 +9,7 @@ public class JobTests
 	[Fact]
 	public void StartShowsTheMenuWithTheSavedLevelMusicAndAds ()
 	{
-		using Game game = new Game (false);
-		File.WriteAllBytes (game.folder + "/amt1s.dat", new byte[] { 1, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
-		File.WriteAllBytes (game.folder + "/amtd1l.dat", new byte[] { 7, 0, 0, 0 });
-		game.Start ();
+		using Game game = new Game (7);
 		Assert.Equal (7, game.cGame.GetActualLevelID ());
 		Assert.Equal (100, Object.FindObjectsOfType<CIcon> ().Length);
 		Assert.False (game.cGame.pSplash.activeSelf);

@@ -35,10 +35,7 @@ public class RuleTests
 	[Fact]
 	public void LastLevelWrapsToTheFirst ()
 	{
-		using Game game = new Game (false);
-		File.WriteAllBytes (game.folder + "/amt1s.dat", new byte[] { 1, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
-		File.WriteAllBytes (game.folder + "/amtd1l.dat", new byte[] { 100, 0, 0, 0 });
-		game.Start ();
+		using Game game = new Game (100);
 		game.Run ("tap 0 8.5", "wait 3");
 		game.Solve ();
 		Assert.Equal (1, game.cGame.GetActualLevelID ());
