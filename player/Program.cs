@@ -145,8 +145,13 @@ public static class Scene
 		cHud.pLevelNumbers = Row ("number", hud, 4.2f, 10.5f, 0.5f, digits [0]);
 		cHud.pDigitsSprite = digits;
 
+		GameObject board = Make ("board", inGame, 0, 0);
+		board.tag = "Board";
+		CBoard cBoard = board.AddComponent<CBoard> ();
+		board.AddComponent<AudioSource> ();
+
 		// Pieces: the big sprite and its hint are 0.88 units a mask cell, the small and shadow 0.44.
-		int pieces = 22;
+		int pieces = cBoard.TILES_COUNT;
 		Vector2[] size = new Vector2[pieces];
 		for (int i = 0; i < pieces; i++) {
 			string[] mask = ((TextAsset)Resources.Load ("Masks/klocek" + (i + 1) + "_m_mask", typeof(TextAsset))).text.Split (' ');
@@ -176,13 +181,9 @@ public static class Scene
 		square.AddComponent<SpriteRenderer> ();
 
 		GameObject frame = Make ("frame", prefabs, 0, 0);
-		frame.AddComponent<CFrameItem> ().pFrameSprites = Enumerable.Range (0, 33).Select (i => Blank ("frame" + (84 + i), 0.4f * (1 + i % 4), 0.4f * (1 + i / 4 % 4))).ToArray ();
+		frame.AddComponent<CFrameItem> ().pFrameSprites = Enumerable.Range (0, cBoard.firstPatternID - cBoard.firstFrameID).Select (i => Blank ("frame" + (cBoard.firstFrameID + i), 0.4f * (1 + i % 4), 0.4f * (1 + i / 4 % 4))).ToArray ();
 		frame.AddComponent<SpriteRenderer> ();
 
-		GameObject board = Make ("board", inGame, 0, 0);
-		board.tag = "Board";
-		CBoard cBoard = board.AddComponent<CBoard> ();
-		board.AddComponent<AudioSource> ();
 		cInGame.pBoard = board;
 		cBoard.cam = cam;
 		cBoard.pHud = hud;
