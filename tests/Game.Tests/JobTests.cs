@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of DESIGN.md's list, through the player's scene and commands.</summary>
+/// <summary>One test for each of the game's jobs, through the player's scene and commands.</summary>
 public class JobTests
 {
 	[Fact]
