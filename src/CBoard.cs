@@ -186,7 +186,9 @@ public class CBoard : MonoBehaviour
 
             if (isMove) //MOBILE
             {
-                CheckTouch();
+                // A piece reached only in the release frame is not lifted.
+                if (!Input.GetMouseButtonUp(0))
+                    CheckTouch();
                 if (iSelectedTile == -1)
                 {
                     isMove = true;

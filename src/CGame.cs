@@ -74,7 +74,7 @@ public class CGame : MonoBehaviour
 
 	public void SetTutorialFlag (bool flag)
 	{
-		isTutorial = false;
+		isTutorial = flag;
 		SaveSettings ();
 	}
 
@@ -429,8 +429,8 @@ public class CGame : MonoBehaviour
 
 	public void SetStars (int levelID, int stars)
 	{
-		// The -1 "unplayed" value is stored as 0xff; the saved value is only raised, so a worse
-		// result never replaces a better one.
+		// The -1 "unplayed" value is 0xff in the file and never replaces saved stars; the saved
+		// value is only raised, so a worse result never replaces a better one.
 		if (stars == -1)
 			stars = 0xff;
 		
@@ -438,7 +438,7 @@ public class CGame : MonoBehaviour
 		if (starsOfLevel == 0xff)
 			starsOfLevel = -1;
 		
-		if (stars > starsOfLevel)
+		if (stars != 0xff && stars > starsOfLevel)
 			pLevelData [levelID + 3] = (byte)stars;
 		
 		SaveLevelData ();

@@ -178,13 +178,12 @@ public class CLevelIcons : MonoBehaviour {
 		int iNewState = 0;
 		
 		
-		// The previously current icon is reset before the tap is hit-tested.
+		// The state the previously current icon is reset to once the tap picks a level.
 		if(iScore == -1){
 			iNewState = 0;
 		} else {
 			iNewState = 1;
 		}
-		pGO.GetComponent<CIcon>().SetState(iNewState);
 		
 		Vector3 v3Pos = Input.mousePosition;
 		Vector3 v3Position = cam.ScreenToWorldPoint(v3Pos);
@@ -213,6 +212,7 @@ public class CLevelIcons : MonoBehaviour {
 
 				pGame.SetActualLevelID(iSelectLevelID);
 
+				pGO.GetComponent<CIcon>().SetState(iNewState);
 				pGO = pIcons[iSelectLevelID-1]; 
 				pGO.GetComponent<CIcon>().SetState(2);
 				

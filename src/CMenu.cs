@@ -96,6 +96,7 @@ public class CMenu : MonoBehaviour {
 
 				pPos = pMask.transform.localPosition;
 				pPos.y = fMaskY+fLeveIconsEndY-fLeveIconsEndY*fCos;
+				pMask.transform.localPosition = pPos;
 				
 				
 		}

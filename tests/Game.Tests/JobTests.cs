@@ -63,7 +63,11 @@ public class JobTests
 	public void MenuButtonAndBackKeyHideTheBoardAndShowTheRedrawnIcons ()
 	{
 		using Game game = new Game ();
-		game.Run ("tap 0 8.5", "wait 3");
+		// The mask slides with the level icons.
+		game.Run ("tap 0 8.5", "wait 0.3");
+		CMenu menu = game.cGame.pMainMenu.GetComponent<CMenu> ();
+		Assert.Equal (GameObject.FindGameObjectWithTag ("LevelIcons").transform.localPosition.y + menu.fMaskY, menu.pMask.transform.localPosition.y, 2);
+		game.Run ("wait 2.7");
 		game.Solve ();
 		game.Run ("tap 1.6 10.5", "wait 3");
 		Assert.True (game.cGame.pMainMenu.activeSelf);
@@ -79,7 +83,8 @@ public class JobTests
 	public void LevelStripPicksALevelByTapAndScrollsWithMomentumBetweenItsEnds ()
 	{
 		using Game game = new Game ();
-		game.Run ("tap 1 -7", "wait 0.5");
+		// A tap below the icons picks nothing and keeps the current icon marked.
+		game.Run ("tap 1 -7", "wait 0.5", "tap 0 -10");
 		Assert.Equal (4, game.cGame.GetActualLevelID ());
 		Assert.Equal (4, game.Levels [0]);
 		Assert.Equal ("icon2", Game.Sprite (Object.FindObjectsOfType<CIcon> () [3]));

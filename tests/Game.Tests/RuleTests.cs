@@ -15,6 +15,10 @@ public class RuleTests
 		CItem square = Game.Pieces ().Single (p => Game.Sprite (p) == "klocek1_m_small");
 		CItem column = Game.Pieces ().Single (p => Game.Sprite (p) == "klocek5_m_small");
 		Vector3 home = square.transform.position;
+		// A drag from empty space that reaches the piece only as it lifts leaves it in the tray.
+		game.Drag (new Vector3 (-6, home.y, 0), home.x - 0.21f, home.y);
+		game.Run ("wait 1");
+		Assert.Equal (home, square.transform.position);
 		game.Drag (home, 0.44f, 5.18f - 0.88f);
 		Assert.Equal (home, square.transform.position);
 		game.Drag (home, 4, 4.30f - 0.88f);
@@ -52,6 +56,8 @@ public class RuleTests
 		Assert.Equal (2, game.cGame.GetStars (5));
 		Assert.Equal (2, game.Levels [8]);
 		game.cGame.SetStars (5, 3);
+		Assert.Equal (3, game.cGame.GetStars (5));
+		game.cGame.SetStars (5, -1);
 		Assert.Equal (3, game.cGame.GetStars (5));
 	}
 
