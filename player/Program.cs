@@ -104,7 +104,7 @@ public static class Scene
 		};
 		cMenu.pMenuItemCollider = Colliders (cMenu.pMenuItem);
 		cMenu.pMask = Make ("mask", menu, 0, -5.5f, Blank ("mask", 12.8f, 6.4f));
-		cMenu.fMaskY = -5.5f;
+		cMenu.fMaskY = cMenu.pMask.transform.localPosition.y;
 
 		GameObject icon = Make ("level_icon", prefabs, 0, 0, Blank ("icon0", 3.6f, 2.6f));
 		CIcon cIcon = icon.AddComponent<CIcon> ();
