@@ -84,18 +84,18 @@ public class CMenu : MonoBehaviour {
 
 
 
-			float fCos =  (float)System.Math.Sin((double)DegToRad(angle));
+			float fSin =  (float)System.Math.Sin(DegToRad(angle));
 
 
 				Vector3 pPos = pLevelIcons.transform.localPosition;
 				// Angle 0 puts the strip at fLeveIconsEndY (-20); angle 90 puts it at 0.
-				pPos.y = fLeveIconsEndY-fLeveIconsEndY*fCos;
+				pPos.y = fLeveIconsEndY-fLeveIconsEndY*fSin;
 				
 				pLevelIcons.transform.localPosition = pPos;
 
 
 				pPos = pMask.transform.localPosition;
-				pPos.y = fMaskY+fLeveIconsEndY-fLeveIconsEndY*fCos;
+				pPos.y = fMaskY+fLeveIconsEndY-fLeveIconsEndY*fSin;
 				pMask.transform.localPosition = pPos;
 				
 				
@@ -166,10 +166,10 @@ public class CMenu : MonoBehaviour {
 						
 						isAnim = true;
 						
-						float fCos = (float)System.Math.Sin((double)DegToRad(fAnimAngle));
+						float fSin = (float)System.Math.Sin(DegToRad(fAnimAngle));
 						
 						Vector3 pos = pMenuItem[i].transform.localPosition;
-						pos.x = pMenuItemStartX[i]+fPosX-fPosX*fCos; 
+						pos.x = pMenuItemStartX[i]+fPosX-fPosX*fSin; 
 						
 						pMenuItem[i].transform.localPosition = pos;	
 						
@@ -228,10 +228,10 @@ public class CMenu : MonoBehaviour {
 						
 						isAnim = true;
 						
-						float fCos = (float)System.Math.Sin((double)DegToRad(fAnimAngle));
+						float fSin = (float)System.Math.Sin(DegToRad(fAnimAngle));
 						
 						Vector3 pos = pMenuItem[i].transform.localPosition;
-						pos.x = pMenuItemStartX[i]+fPosX-fPosX*fCos; 
+						pos.x = pMenuItemStartX[i]+fPosX-fPosX*fSin; 
 						
 						pMenuItem[i].transform.localPosition = pos;
 						
@@ -339,7 +339,7 @@ public class CMenu : MonoBehaviour {
 				
 				isAnim = true;
 				// Hide runs from 90 down to 0, and executeCMD then runs command 1 (Play).
-				fAngle = fAngle = 90;
+				fAngle = 90;
 				
 				iDirect = 1;
 
