@@ -392,8 +392,7 @@ public class CBoard : MonoBehaviour
     float DegToRad(float deg)
     {
         float pi = 3.14159f;
-        float t = (pi / 180.0f) * deg;
-        return t;
+        return (pi / 180.0f) * deg;
     }
 
 
@@ -544,7 +543,7 @@ public class CBoard : MonoBehaviour
                 
         // New board starts off-screen, pattern to the right and tiles above, and ANIM_SHOW_BOARD
         // brings it into place.
-        pos = new Vector3(20, 0, 0);
+        pos = new Vector3(fPatternStartX, 0, 0);
         pPatternParent.transform.localPosition = pos;
         pHintsParent.transform.localPosition = pos;
 
@@ -624,12 +623,10 @@ public class CBoard : MonoBehaviour
 
                                 case 1: //kwadrat
                                     {
-                                        CLogicItem pLogicItem = pLogic[bx + b + ((by + a) * iBoardW)];
-
-                                        if (pLogicItem.pSlots[0] == FREE_ITEM)
+                                        if (item.pSlots[0] == FREE_ITEM)
                                         {
-                                            pLogicItem.pSlots[0] = piState;
-                                            pLogicItem.pTilesID[0] = tileID;
+                                            item.pSlots[0] = piState;
+                                            item.pTilesID[0] = tileID;
                                         }
                                         else
                                         {
@@ -680,7 +677,6 @@ public class CBoard : MonoBehaviour
         // world-units-per-pixel scale; int truncation rounds toward zero, so a corner just left of
         // the board still gives bx 0.
         float x = ((tp.x - (ts.x * 0.5f)) - fLogicBoardX) / (iTileW * 0.01f);
-        float fx = ((tp.x - (ts.x * 0.5f)) - fLogicBoardX) / (2*iTileW * 0.01f);
         float y = (fLogicBoardY - tp.y - (ts.y * 0.5f)) / (iTileH * 0.01f);
 
  
@@ -689,8 +685,6 @@ public class CBoard : MonoBehaviour
         int by = (int)(y);
 
 
-        float pwx = x - bx;
-        float pwy = y - by;
 
         int ex = bx + pTab[0] - 1;
         int ey = by + pTab[1] - 1;
@@ -919,12 +913,10 @@ public class CBoard : MonoBehaviour
         float maxX = 0;
         float minY = 2048;
         float maxY = 0;
-        float scale = 2.0f;
         XMLObjectGroup og = xml.xmlObjectGroup[0];
         for (int a = 0; a < og.xmlObject.Count; a++)
         {
             XMLObject xObj = og.xmlObject[a];
-            int tid = xObj.gid - firstPatternID;
             // Tiled coordinates are doubled here, and again for the second group, so every later
             // minX/maxX, tile-size and 0.01 scaling works in doubled pixels.
             xObj.x *= 2; xObj.y *= 2;
