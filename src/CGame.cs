@@ -419,9 +419,8 @@ public class CGame : MonoBehaviour
 
 	public int GetStars (int levelID)
 	{
-		int stars = -1;
 		// Level IDs start at 1, so level 1 is at byte 4, right after the header.
-		stars = (int)pLevelData [levelID + 3];
+		int stars = pLevelData [levelID + 3];
 		if (stars == 0xff)
 			stars = -1;
 		return stars;
@@ -434,7 +433,7 @@ public class CGame : MonoBehaviour
 		if (stars == -1)
 			stars = 0xff;
 		
-		int starsOfLevel = (int)pLevelData [levelID + 3];
+		int starsOfLevel = pLevelData [levelID + 3];
 		if (starsOfLevel == 0xff)
 			starsOfLevel = -1;
 		
@@ -493,8 +492,8 @@ public class CGame : MonoBehaviour
 			for (int i = 0; i < levelData.Length; i++) {
 				pLevelData [i] = levelData [i];
 			}
-			int low = (int)pLevelData [0];
-			int hight = (int)pLevelData [1];
+			int low = pLevelData [0];
+			int hight = pLevelData [1];
 			// The current level is stored little-endian in bytes 0 and 1; for example, low 44 and
 			// high 1 give level 300.
 			iActualLevelID = low + hight * 256;
@@ -512,7 +511,7 @@ public class CGame : MonoBehaviour
 		// get hight
 		int hight = 0;
 		hight = iActualLevelID / 256;
-		low = iActualLevelID - low * 256;
+		low = iActualLevelID - hight * 256;
 		
 		// set new data
 		pLevelData [0] = (byte)low;
