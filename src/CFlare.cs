@@ -14,7 +14,6 @@ public class CFlare : MonoBehaviour {
     void Update()
     {
         // Rotates by angle degrees every frame, so the turn speed depends on frame rate.
-        Vector3 a = new Vector3(0, 0, angle);
-        flare.transform.Rotate(a);
+        flare.transform.Rotate(new Vector3(0, 0, angle));
 	}
 }

@@ -454,7 +454,7 @@ public class CLevelIcons : MonoBehaviour {
 			int iActID = pGame.GetActualLevelID();
 		
 			// Example: 100 levels and fIconW 4 give -(50-3)*4 = -188.
-			fEndScrollX = -((float)levels*0.5f-3)*fIconW;
+			fEndScrollX = -(levels*0.5f-3)*fIconW;
 			iLevels = levels;
 			
 			for(int i = 0; i < levels; i++) {
